@@ -13,10 +13,11 @@ public static class Scenes {
 	public static ObstacleManager obstacleManager;
 	public static GameObject giftButton;
 	public static Transform returnPoint;
+	public static HideSlaphForAndroid splash;
 
 	public static void Register() => SceneManager.SetBuildScenes(("Splash", Splash), ("Game", Game));
 
-	public static void Splash() => Obj("Splash").AddComponent<HideSlaphForAndroid>();
+	public static void Splash() => splash = Obj("Splash").AddComponent<HideSlaphForAndroid>();
 
 	static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0, float z = 0, string tag = "Untagged", bool ui = false) {
 		var g = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);

@@ -12,6 +12,13 @@ namespace UnityEngine {
 		[NonSerialized] internal bool destroyed;
 		public virtual string name { get => objectName; set => objectName = value; }
 
+		// As in Unity, a destroyed object compares equal to null.
+		static bool Gone(Object o) => ReferenceEquals(o, null) || o.destroyed;
+		public static bool operator ==(Object a, Object b) => Gone(a) || Gone(b) ? Gone(a) && Gone(b) : ReferenceEquals(a, b);
+		public static bool operator !=(Object a, Object b) => !(a == b);
+		public override bool Equals(object other) => ReferenceEquals(this, other);
+		public override int GetHashCode() => base.GetHashCode();
+
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object =>
 			(T)(Object)Engine.Clone((GameObject)(Object)original, position, rotation, parent);
 		public static void Destroy(Object obj) => Engine.Destroy(obj as GameObject ?? ((Component)obj).gameObject);
@@ -114,7 +121,11 @@ namespace UnityEngine {
 		}
 		public Vector3 position {
 			get => parent == null ? localPos : parent.position + parent.rotation * localPos;
-			set => localPos = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position);
+			set {
+				localPos = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position);
+				// Placing a body by hand drops a MovePosition still waiting for the physics step.
+				if(GetComponent<Rigidbody>() is Rigidbody r) r.moving = false;
+			}
 		}
 		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 right => rotation * Vector3.right;

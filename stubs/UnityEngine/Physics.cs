@@ -107,7 +107,6 @@ namespace UnityEngine {
 
 		internal static void Step() {
 			foreach(Rigidbody r in Live<Rigidbody>().Where(r => r.moving)) {
-				r.moving = false;
 				r.transform.position = r.target;
 			}
 			List<Collider> cols = Live<Collider>();
