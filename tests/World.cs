@@ -59,9 +59,9 @@ static class World {
 		GameUI.OnStartButtonClick();
 	}
 
-	/// <summary>Puts an obstacle `ahead` waypoints past the one the player last reached.</summary>
-	public static GameObject Obstacle(int ahead, int kind = 0) {
-		int index = (Player.arrivedCheckPointIndex + ahead) % Track.waypoints.Count;
+	/// <summary>Puts an obstacle on the waypoint of that index, counted round the loop.</summary>
+	public static GameObject Obstacle(int index, int kind = 0) {
+		index %= Track.waypoints.Count;
 		CheckPointContrller point = Track.waypoints[index];
 		point.canInitObstacle = true;
 		Assert.True(point.InitObstacle(Scenes.obstacleManager.obstacleList[kind], Scenes.obstacleManager.transform, index));
@@ -71,7 +71,7 @@ static class World {
 	/// <summary>Runs into an obstacle once invincibility is over: the run stops.</summary>
 	public static void Crash() {
 		RunUntil(() => !Player.isInvincible, 10);
-		Obstacle(3);
+		Obstacle(Player.arrivedCheckPointIndex + 3);
 		RunUntil(() => State != GameStatusManager.GameState.GAME, 5);
 	}
 
