@@ -64,7 +64,7 @@ public static class Program {
 		for(int i = 0; State == GameStatusManager.GameState.GAME && i < 60 * 300; i++) {
 			int phase = i % 180;
 			if(phase == 0) side = -side;
-			if(phase < 15) dragX += 8 * side;
+			if(phase < 15) dragX += 4 * side;
 			Input.SetMouse(phase < 15, new Vector3(dragX, 300, 0));
 			Step();
 		}

@@ -109,7 +109,7 @@ public static class Scenes {
 			var point = w.AddComponent<CheckPointContrller>();
 			// Straight ones: the same heading before, at and after the waypoint.
 			point.canInitPlayer = tags[(i + n - 1) % n] == tags[i] && tags[(i + 1) % n] == tags[i];
-			point.canInitObstacle = point.canInitPlayer && i >= 20;
+			point.canInitObstacle = point.canInitPlayer && i >= 40;
 			container.waypoints.Add(point);
 		}
 		Block("Road West", "Road", -5, 5, -1, 0, -5, 95);
