@@ -39,7 +39,7 @@ namespace UnityEngine {
 		public float intensity = 1;
 	}
 
-	public enum RenderingPath { UsePlayerSettings, Forward, DeferredShading }
+	public enum RenderingPath { UsePlayerSettings }
 
 	public class Camera : Behaviour {
 		public Rect rect = new Rect(0, 0, 1, 1);
