@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -6,7 +5,7 @@ using Xunit;
 public class DataTests {
 	[Fact]
 	public void BestScoreIsKeptOnlyWhenBetterAndCoinsNeverGoBelowZeroAcrossARestart() {
-		World.Fresh(Path.GetTempFileName());
+		World.Fresh(World.NewPrefs());
 		var data = new DataManager();
 		data.SetBestScore(812.6f);
 		data.SetBestScore(500);

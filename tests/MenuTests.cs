@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 using State = GameStatusManager.GameState;
@@ -23,7 +22,7 @@ public class MenuTests {
 
 	[Fact]
 	public void TheHowToPlayPanelOpensByItselfOnTheFirstOpenOnly() {
-		string prefs = Path.GetTempFileName();
+		string prefs = World.NewPrefs();
 		World.Load(prefs: prefs);
 		Assert.True(World.Menu.IntroduceHowToPlayPanel.activeSelf);
 		World.Load(prefs: prefs);
@@ -32,7 +31,7 @@ public class MenuTests {
 
 	[Fact]
 	public void TheAudioButtonTogglesTheMusicAndTheChoiceSurvivesARestart() {
-		string prefs = Path.GetTempFileName();
+		string prefs = World.NewPrefs();
 		World.Load(prefs: prefs);
 		World.Menu.OnAudioButtonClick();
 		Assert.False(Music.isPlaying);
@@ -49,7 +48,7 @@ public class MenuTests {
 
 	[Fact]
 	public void WatchingTheGiftAdGrantsTwoCoinsAndHidesTheGiftButtonForTheWait() {
-		string prefs = Path.GetTempFileName();
+		string prefs = World.NewPrefs();
 		World.Load(prefs: prefs);
 		GameObject gift = Scenes.giftButton;
 		float y = gift.transform.localPosition.y;
@@ -109,7 +108,7 @@ public class MenuTests {
 
 	[Fact]
 	public void WhatOneSessionOfTheStartSavesTheNextStartShows() {
-		string prefs = Path.GetTempFileName();
+		string prefs = World.NewPrefs();
 		World.Fresh(prefs);
 		string said = World.Printed(() => Program.Main(new[] { prefs }));
 		Assert.Contains("session over", said);

@@ -12,10 +12,19 @@ using Xunit;
 /// <summary>Loads the example's scenes through the same SceneManager and frame loop, as a fresh start.</summary>
 static class World {
 	public const float Frame = 1f / 60;
+	static readonly string folder = Path.Combine(Path.GetTempPath(), "game-tests");
+
+	static World() {
+		if(Directory.Exists(folder)) Directory.Delete(folder, true);
+		Directory.CreateDirectory(folder);
+	}
+
+	/// <summary>A new, empty PlayerPrefs file in this run's folder.</summary>
+	public static string NewPrefs() => Path.Combine(folder, Guid.NewGuid() + ".prefs");
 
 	/// <summary>A fresh start of the program on the given PlayerPrefs file (a new one by default).</summary>
 	public static void Load(int scene = 1, string prefs = null) {
-		Fresh(prefs ?? Path.GetTempFileName());
+		Fresh(prefs ?? NewPrefs());
 		Scenes.Register();
 		SceneManager.LoadSceneAsync(scene);
 		Run(2 * Frame);
