@@ -5,8 +5,6 @@ using State = GameStatusManager.GameState;
 
 /// <summary>Jobs 11 to 16: crash, ramming, invincibility, side walls, falling off, game over.</summary>
 public class EndTests {
-	static AudioSource Music => UIManager.Instance.GetComponent<AudioSource>();
-
 	[Fact]
 	public void AnObstacleEndsTheRunAndRemovesAboutFortyInAHundredAICars() {
 		World.Load();
@@ -15,7 +13,7 @@ public class EndTests {
 		Assert.Contains("vibrates", said);
 		Assert.Equal(State.PAUSE, World.State);
 		Assert.True(UIManager.Instance.GameOverUI.activeSelf && !UIManager.Instance.GameUI.activeSelf);
-		Assert.False(Music.isPlaying);
+		Assert.False(World.Music.isPlaying);
 		World.GameOverUI.OnADRevivalButtonClick();
 		World.GameUI.OnStartButtonClick();
 		World.Obstacle(40);
@@ -179,7 +177,7 @@ public class EndTests {
 		int background = ui.UseBG;
 		Assert.Contains("ShowNative", World.Printed(over.OnADRevivalButtonClick));
 		Assert.Equal(2, p.revivalNumber);
-		Assert.True(p.isInvincible && Music.isPlaying);
+		Assert.True(p.isInvincible && World.Music.isPlaying);
 		Assert.Equal(background, ui.UseBG);
 		Assert.True(ui.GameUI.activeSelf && World.GameUI.IntroducePrompt.activeSelf && !ui.GameOverUI.activeSelf);
 		World.GameUI.OnStartButtonClick();

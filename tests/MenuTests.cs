@@ -4,14 +4,12 @@ using State = GameStatusManager.GameState;
 
 /// <summary>Jobs 2, 3, 4, 5, 17 and 18: the menu and what it saves.</summary>
 public class MenuTests {
-	static AudioSource Music => UIManager.Instance.GetComponent<AudioSource>();
-
 	[Fact]
 	public void TheGameOpensInTheMenuWithMusicCoinsAndTheHowToPlayPanel() {
 		World.Load();
 		Assert.Equal(State.MENU, World.State);
 		Assert.True(UIManager.Instance.MenuUI.activeSelf && !UIManager.Instance.GameUI.activeSelf && !UIManager.Instance.GameOverUI.activeSelf);
-		Assert.True(Music.isPlaying);
+		Assert.True(World.Music.isPlaying);
 		Assert.Equal("0", World.Menu.RevivalCoinsNumberText.text);
 		Assert.True(World.Menu.IntroduceHowToPlayPanel.activeSelf);
 		World.Menu.OnIntroduceCloseButtonClick();
@@ -34,15 +32,15 @@ public class MenuTests {
 		string prefs = World.NewPrefs();
 		World.Load(prefs: prefs);
 		World.Menu.OnAudioButtonClick();
-		Assert.False(Music.isPlaying);
+		Assert.False(World.Music.isPlaying);
 		Assert.Same(World.Menu.closeAudio, World.Menu.audioButton.sprite);
 		World.Load(prefs: prefs);
-		Assert.False(Music.isPlaying);
+		Assert.False(World.Music.isPlaying);
 		Assert.Same(World.Menu.closeAudio, World.Menu.audioButton.sprite);
 		UIManager.Instance.ContrlBGM(1);
-		Assert.False(Music.isPlaying);
+		Assert.False(World.Music.isPlaying);
 		World.Menu.OnAudioButtonClick();
-		Assert.True(Music.isPlaying);
+		Assert.True(World.Music.isPlaying);
 		Assert.Same(World.Menu.openAudio, World.Menu.audioButton.sprite);
 	}
 

@@ -55,6 +55,7 @@ static class World {
 	public static MenuUIManager Menu => MenuUIManager.Instance;
 	public static GameUIManager GameUI => UIManager.Instance.GameUI.GetComponent<GameUIManager>();
 	public static GameOverUIManager GameOverUI => UIManager.Instance.GameOverUI.GetComponent<GameOverUIManager>();
+	public static AudioSource Music => UIManager.Instance.GetComponent<AudioSource>();
 	public static Transform Traffic => GameStatusManager.Instance.aiManager.transform;
 
 	public static IEnumerable<GameObject> Named(string name) => Engine.objects.Where(g => g.name == name);

@@ -62,7 +62,7 @@ namespace UnityEngine {
 		public T AddComponent<T>() where T : Component, new() => (T)Engine.Added(Attach(new T()));
 
 		public static GameObject FindGameObjectWithTag(string tag) =>
-			Engine.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy && !g.destroyed);
+			Engine.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 	}
 
 	public class Component : Object {

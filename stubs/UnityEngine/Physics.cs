@@ -110,10 +110,11 @@ namespace UnityEngine {
 				r.transform.position = r.target;
 			}
 			List<Collider> cols = Live<Collider>();
+			List<Rigidbody> bodies = cols.Select(c => c.body).ToList();
 			var now = new HashSet<(Collider, Collider)>();
 			for(int i = 0; i < cols.Count; i++)
 				for(int j = i + 1; j < cols.Count; j++) {
-					Rigidbody ra = cols[i].body, rb = cols[j].body;
+					Rigidbody ra = bodies[i], rb = bodies[j];
 					if((ra != null || rb != null) && ra != rb && Overlap(cols[i], cols[j]))
 						now.Add((cols[i], cols[j]));
 				}
