@@ -81,7 +81,9 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		[NonSerialized] internal bool started;
-		public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
+		public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
 		public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
 	}
 

@@ -51,7 +51,7 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Collider collider { get; internal set; }
-		public float distance { get; internal set; }
+		public float distance { get; set; }
 	}
 
 	public static class Physics {
