@@ -258,8 +258,8 @@ public class CarContrller : MonoBehaviour
         
     }
     /// <summary>
-    /// Tilts the body model 30 degrees toward the drag side, first resetting it so the tilt does
-    /// not add up across frames.
+    /// Tilts the body model 30 degrees from straight toward the drag side, so the tilt does not add
+    /// up across frames.
     /// </summary>
     private void RotateWhenXMove()
     {
@@ -267,7 +267,7 @@ public class CarContrller : MonoBehaviour
         if(angle>0)
         {
             car.DOLocalRotate(Vector3.zero, 0.1f);
-            wantAngle = car.localEulerAngles;
+            wantAngle = Vector3.zero;
             wantAngle.y = wantAngle.y + 30f;
             car.DOLocalRotate(wantAngle, 0.2f);
         }
@@ -279,7 +279,7 @@ public class CarContrller : MonoBehaviour
         if (angle < 0)
         {
             car.DOLocalRotate(Vector3.zero, 0.1f);
-            wantAngle = car.localEulerAngles;
+            wantAngle = Vector3.zero;
             wantAngle.y = wantAngle.y - 30f;
             car.DOLocalRotate(wantAngle, 0.2f);
         }
@@ -322,11 +322,10 @@ public class CarContrller : MonoBehaviour
             if (hitInfo.collider.CompareTag("Obstacle"))
             {
                 isObstacleFront = true;
-                Physics.Raycast(left.position, -left.right, out RaycastHit leftHit,10f);
+                // A ray that hits nothing counts that side as 10 free.
+                if (!Physics.Raycast(left.position, -left.right, out RaycastHit leftHit,10f)) leftHit.distance = 10f;
 
-                Physics.Raycast(right.position, right.right, out RaycastHit rightHit, 10f);
-                // A ray that hits nothing leaves distance at 0, so that side counts as the nearer
-                // one.
+                if (!Physics.Raycast(right.position, right.right, out RaycastHit rightHit, 10f)) rightHit.distance = 10f;
                 if (leftHit.distance>rightHit.distance&&!decideDirection)
                 {
                     decideDirection = true;

@@ -60,6 +60,7 @@ public class CarContrllerTwo : MonoBehaviour {
 	public bool isInvincible;
 	private AudioSource invincibleAudio;
 	private float calTime;
+	private Coroutine endInvincible;
 
 	public float score;
 	private Vector3 lastPosition;
@@ -235,8 +236,9 @@ public class CarContrllerTwo : MonoBehaviour {
 				initIndex %= checkPointManager.waypoints.Count;
 			}
 		}
-		arrivedCheckPointIndex = initIndex;
-		GetNextCheckPointIndex();
+		// The start waypoint's tag sets the axis for the pass test toward the next one.
+		targetCheckPointIndex = initIndex;
+		SetPlayerMoveDirection();
 
 		// Lifts the car 0.25 units above the waypoint so it does not start inside the surface.
 		transform.position = checkPointManager.waypoints[arrivedCheckPointIndex].transform.position + checkPointManager.waypoints[arrivedCheckPointIndex].transform.up * 0.25f;//保证车子刚开始高度在平面之上 
@@ -357,10 +359,10 @@ public class CarContrllerTwo : MonoBehaviour {
 	private void RotateWhenXMove(float angle) {
 		Vector3 desVector;
 		if (angle > 0) {
-			// Resets the body's yaw first, then tilts 15 degrees toward the steering side, so
-			// repeated calls do not add up.
+			// Tilts 15 degrees from straight toward the steering side, so repeated calls do not add
+			// up.
 			car.DOLocalRotate(Vector3.zero, 0.1f);
-			desVector = car.localEulerAngles;
+			desVector = Vector3.zero;
 			desVector.y += 15;
 			car.DOLocalRotate (desVector, 0.2f);
 		}
@@ -370,7 +372,7 @@ public class CarContrllerTwo : MonoBehaviour {
 		}
 		if (angle < 0) {
 			car.DOLocalRotate(Vector3.zero, 0.1f);
-			desVector = car.localEulerAngles;
+			desVector = Vector3.zero;
 			desVector.y -= 15;
 			car.DOLocalRotate (desVector, 0.2f);
 		}
@@ -416,9 +418,10 @@ public class CarContrllerTwo : MonoBehaviour {
 			if(obstacle.collider.CompareTag("Obstacle")) {
 				isObstacleFront = true;
 				RaycastHit leftHit;
-				Physics.Raycast(left.position,-left.right,out leftHit,10);
+				// A side whose ray finds nothing within 10 counts as 10 free.
+				if(!Physics.Raycast(left.position,-left.right,out leftHit,10)) leftHit.distance = 10;
 				RaycastHit rightHit;
-				Physics.Raycast(right.position,right.right,out rightHit,10);
+				if(!Physics.Raycast(right.position,right.right,out rightHit,10)) rightHit.distance = 10;
 				// The side is picked once per obstacle; decideDirection keeps it until the way
 				// ahead is clear.
 				if(leftHit.distance > rightHit.distance && !decideDirection) {
@@ -442,9 +445,9 @@ public class CarContrllerTwo : MonoBehaviour {
 		calTime = 0;
 		isInvincible = true;
 		invincibleAudio.Play();
-		// Every call starts a new 8 second timer, so an earlier timer can end a later
-		// invincibility early.
-		StartCoroutine(EndInvincible());
+		// Every call starts the 8 second timer afresh, dropping the one still running.
+		if(endInvincible != null) StopCoroutine(endInvincible);
+		endInvincible = StartCoroutine(EndInvincible());
 	}
 
 	IEnumerator EndInvincible() {

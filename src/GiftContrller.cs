@@ -14,13 +14,15 @@ public class GiftContrller : MonoBehaviour
     {
         rect = GetComponent<RectTransform>();
         originalY = rect.localPosition.y;
-        // Start and OnEnable both launch the loop; the rect check guards the first OnEnable, which
-        // runs before Start assigns it.
+        // Start and OnEnable each restart the loop, so only one runs; the rect check guards the
+        // first OnEnable, which runs before Start assigns it.
+        StopAllCoroutines();
         StartCoroutine(Shaker());
     }
 
     private void OnEnable()
     {
+        StopAllCoroutines();
         StartCoroutine(Shaker());
     }
 

@@ -12,13 +12,15 @@ public class PropmtSlider : MonoBehaviour
     void Start()
     {
         slide = GetComponent<Slider>();
-        // Like GiftContrller, Start and OnEnable both start the loop, and the null check covers
-        // the call before Start.
+        // Like GiftContrller, Start and OnEnable each restart the loop, so only one runs, and the
+        // null check covers the call before Start.
+        StopAllCoroutines();
         StartCoroutine(SlideRoutine());
     }
 
     private void OnEnable()
     {
+        StopAllCoroutines();
         StartCoroutine(SlideRoutine());
     }
 

@@ -17,6 +17,7 @@ public class SkyboxCameraScript : MonoBehaviour
         if (parentCamera == null)
         {
             GetCamera();
+            if (parentCamera == null) return;
         }
 
         // Copying viewport, rotation and field of view keeps the skybox camera lined up with the
@@ -31,6 +32,7 @@ public class SkyboxCameraScript : MonoBehaviour
         skyboxCamera = gameObject.GetComponent<Camera>();
         // Picks up the main camera again if it is replaced.
         parentCamera = Camera.main;
+        if (parentCamera == null) return;
         skyboxCamera.renderingPath = parentCamera.renderingPath;
     }
 }

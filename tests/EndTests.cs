@@ -89,13 +89,12 @@ public class EndTests {
 		Assert.False(p.isInvincible);
 		World.Ram();
 		Assert.True(p.isInvincible);
-		for(int i = 6; i <= 9; i++) {
+		for(int i = 6; i <= 10; i++) {
 			World.Run(1.2f);
 			World.Ram();
 		}
-		World.RunUntil(() => !p.isInvincible, 4);
-		World.Ram();
 		Assert.Equal(10, World.GameUI.trigger.ReturnCombo());
+		World.Run(7.5f);
 		Assert.True(p.isInvincible);
 	}
 

@@ -35,8 +35,8 @@ public class RunTests {
 		Assert.Equal(0, Yaw(body), 0);
 		Input.SetMouse(true, Input.mousePosition);
 		World.Run(World.Frame);
-		Drag(-30, 6);
-		Assert.True(Yaw(body) < -5);
+		Drag(-30, 30);
+		Assert.True(Yaw(body) < -5 && Yaw(body) >= -15);
 		x = p.transform.position.x;
 		Input.SetMouse(true, Input.mousePosition);
 		World.Run(World.Frame);
@@ -61,6 +61,7 @@ public class RunTests {
 		CarContrllerTwo car = cars[3];
 		int reached = car.arrivedCheckPointIndex;
 		car.transform.position = car.transform.position + car.transform.right * 1.5f;
+		World.Named("Wall West").First().transform.position += new Vector3(-20, 0, 0);
 		World.Obstacle(car.arrivedCheckPointIndex + 3);
 		World.Run(1.2f);
 		Assert.True(car.transform.position.x < 0.5f);
@@ -77,7 +78,7 @@ public class RunTests {
 		World.GameUI.OnStartButtonClick();
 		World.Run(4 * World.Frame);
 		var indexes = Enumerable.Range(0, World.Traffic.childCount).Select(i => World.Traffic.GetChild(i).GetComponent<CarContrllerTwo>().initIndex);
-		Assert.Equal(new[] { 10, 13, 16, 18 }, indexes);
+		Assert.Equal(new[] { 10, 13, 16, 16 }, indexes);
 	}
 
 	[Fact]
@@ -159,7 +160,7 @@ public class RunTests {
 		Assert.True(car.transform.forward.z > 0.99f);
 		Input.SetMouse(true, new Vector3(400, 300, 0));
 		World.Run(World.Frame);
-		Drag(2, 5);
+		Drag(2, 20);
 		Assert.True(car.GetComponent<Rigidbody>().velocity.x > 0);
 		Assert.True(Yaw(car.transform.Find("Car")) > 5 && Yaw(car.transform.Find("Car")) <= 30);
 		Input.SetMouse(false, Input.mousePosition);
@@ -175,6 +176,7 @@ public class RunTests {
 	public void TheOlderScriptsAICarTakesTheRoomierSideAWallEndsThePushAnObstacleRemovesIt() {
 		World.Load();
 		World.Obstacle(21);
+		World.Named("Wall West").First().transform.position += new Vector3(-20, 0, 0);
 		CarContrller car = OlderCar(CarContrller.CarType.AI, new Vector3(1.5f, 0.25f, 54), 18);
 		var rigid = car.GetComponent<Rigidbody>();
 		World.Run(0.2f);

@@ -54,6 +54,8 @@ public class StartTests {
 		World.Load();
 		World.StartRun();
 		CarContrllerTwo p = World.Player;
+		World.Run(World.Frame);
+		Assert.Equal(1, p.arrivedCheckPointIndex);
 		World.Run(1);
 		Assert.Equal(8, p.speed);
 		Assert.Equal(8, p.score, 0);

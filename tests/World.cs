@@ -80,7 +80,7 @@ static class World {
 
 	/// <summary>Runs into an obstacle once invincibility is over: the run stops.</summary>
 	public static void Crash() {
-		RunUntil(() => !Player.isInvincible, 10);
+		RunUntil(() => !Player.isInvincible, 30);
 		Obstacle(Player.arrivedCheckPointIndex + 3);
 		RunUntil(() => State != GameStatusManager.GameState.GAME, 5);
 	}
