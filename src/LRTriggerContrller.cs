@@ -13,11 +13,11 @@ public class LRTriggerContrller : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // A ray along local right finds the side wall; once it is over 0.15 units away the sparks
-        // stop and the player's slowdown ends.
+        // A ray along local right finds the side wall; once it is over 0.15 units away from the
+        // side whose sparks play, they stop and the player's slowdown ends.
         if(Physics.Raycast(transform.position, transform.right, out RaycastHit hit))
         {
-            if(hit.collider.CompareTag("Wall")&&hit.distance>0.15f)
+            if(hit.collider.CompareTag("Wall")&&hit.distance>0.15f&&particle.isPlaying)
             {
                 particle.Stop();
                 player.slowDown =false;//如果射线检测到空气墙且距离大于0.15f，则停止粒子系统播放，取消玩家减速

@@ -136,9 +136,11 @@ public class EndTests {
 		Assert.Equal(6, p.speed);
 		World.Run(0.5f);
 		Assert.True(sparks.isPlaying);
+		Assert.Equal(6, p.speed);
 		p.transform.position = p.transform.position - new Vector3(3.85f, 0, 0);
 		World.Run(World.Frame);
 		Assert.False(sparks.isPlaying || p.slowDown);
+		World.Run(World.Frame);
 		Assert.Equal(8, p.speed);
 	}
 

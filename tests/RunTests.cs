@@ -93,6 +93,7 @@ public class RunTests {
 			p.slowDown = true;
 			World.Run(World.Frame);
 			Assert.Equal(speed - 2, p.speed);
+			p.slowDown = false;
 		}
 	}
 
