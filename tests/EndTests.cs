@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using State = GameStatusManager.GameState;
 
-/// <summary>Jobs 11 to 16: crash, ramming, invincibility, side walls, falling off, game over.</summary>
+/// <summary>Crashes, ramming, invincibility, side walls, falling off, game over.</summary>
 public class EndTests {
 	[Fact]
 	public void AnObstacleEndsTheRunAndRemovesAboutFortyInAHundredAICars() {

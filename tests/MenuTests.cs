@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using State = GameStatusManager.GameState;
 
-/// <summary>Jobs 2, 3, 4, 5, 17 and 18: the menu and what it saves.</summary>
+/// <summary>The menu and what it saves.</summary>
 public class MenuTests {
 	[Fact]
 	public void TheGameOpensInTheMenuWithMusicCoinsAndTheHowToPlayPanel() {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8, 9, 10 and 19: steering, traffic, obstacles and the older car script.</summary>
+/// <summary>Steering, traffic, obstacles and the older car script.</summary>
 public class RunTests {
 	static void Drag(float pixelsPerFrame, int frames) {
 		for(int i = 0; i < frames; i++) {

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 using State = GameStatusManager.GameState;
 
-/// <summary>Jobs 1, 6 and 7: the splash, starting a run, driving.</summary>
+/// <summary>The splash, starting a run, driving.</summary>
 public class StartTests {
 	[Fact]
 	public void SplashLoadsTheNextSceneStaysAcrossItAndGoesHalfASecondLater() {
