@@ -142,19 +142,19 @@ public class CarContrllerTwo : MonoBehaviour {
 
 			// Each corner ray only counts as road when it hits a collider tagged Road; a corner
 			// that misses leaves the board flag as it was.
-			bool isLFroward = Physics.Raycast(LeftForward.position,-LeftForward.up,out LForward,Mathf.Infinity);
-			bool isRFroward = Physics.Raycast(RightForward.position,-RightForward.up,out RForward,Mathf.Infinity);
+			bool isLForward = Physics.Raycast(LeftForward.position,-LeftForward.up,out LForward,Mathf.Infinity);
+			bool isRForward = Physics.Raycast(RightForward.position,-RightForward.up,out RForward,Mathf.Infinity);
 			bool isLBack = Physics.Raycast(LeftBack.position,-LeftBack.up,out LBack,Mathf.Infinity);
 			bool isRBack = Physics.Raycast(RightBack.position,-RightBack.up,out RBack,Mathf.Infinity);
 
-			if(isLFroward && isLBack) {
+			if(isLForward && isLBack) {
 				if(LForward.collider.CompareTag("Road") && LBack.collider.CompareTag("Road")) {
 					onLeftBoard = false;
 				}else {
 					onLeftBoard = true;
 				}
 			}
-			if(isRFroward && isRBack) {
+			if(isRForward && isRBack) {
 				if(RForward.collider.CompareTag("Road") && RBack.collider.CompareTag("Road")) {
 					onRightBoard = false;
 				}else {

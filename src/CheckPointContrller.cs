@@ -23,7 +23,7 @@ public class CheckPointContrller : MonoBehaviour
     /// </summary>
     public bool InitObstacle(GameObject obstacle,Transform parent,int index)
     {
-        if(CanInitObstalce())
+        if(CanInitObstacle())
         {
             isObstacleInit = true;
             GameObject obs= Instantiate(obstacle,transform.position,transform.rotation,parent);
@@ -50,7 +50,7 @@ public class CheckPointContrller : MonoBehaviour
         isObstacleInit = false;
     }
 
-    private bool CanInitObstalce()
+    private bool CanInitObstacle()
     {
         if (canInitObstacle && !isObstacleInit)
             return true;

@@ -18,22 +18,22 @@ public class DataManager  {
 
 	}
 
-	private float histroyRecord;
+	private float historyRecord;
 	private int revivalCoins;
 
-	private string histroyRecordPlayerPrefabsKeys = "HISTROYRECORD";
+	private string historyRecordPlayerPrefsKey = "HISTROYRECORD";
 	private string revivalCoinsPlayerPrefsKey = "REVIVALCOINS";
 
 	public DataManager() {
-		GetHistroyRecord ();
+		GetHistoryRecord ();
 		GetRevivalCoins ();
 	}
 
-	private void GetHistroyRecord() {
-		if(PlayerPrefs.HasKey(histroyRecordPlayerPrefabsKeys)) {
-			histroyRecord = PlayerPrefs.GetFloat(histroyRecordPlayerPrefabsKeys);
+	private void GetHistoryRecord() {
+		if(PlayerPrefs.HasKey(historyRecordPlayerPrefsKey)) {
+			historyRecord = PlayerPrefs.GetFloat(historyRecordPlayerPrefsKey);
 		}else {
-			histroyRecord = 0;
+			historyRecord = 0;
 		}
 	}
 
@@ -49,23 +49,23 @@ public class DataManager  {
 		PlayerPrefs.SetInt (revivalCoinsPlayerPrefsKey, revivalCoins);
 	}
 
-	private void SaveHistroyRecord() {
-		PlayerPrefs.SetFloat (histroyRecordPlayerPrefabsKeys, histroyRecord);
+	private void SaveHistoryRecord() {
+		PlayerPrefs.SetFloat (historyRecordPlayerPrefsKey, historyRecord);
 	}
 
 	//set
 
 	public void SetBestScore(float score) {
-		if(score > histroyRecord) {
+		if(score > historyRecord) {
 			// Only a better score is kept, rounded, for example 812.6 is stored as 813.
-			histroyRecord = Mathf.Round(score);
-			SaveHistroyRecord();
+			historyRecord = Mathf.Round(score);
+			SaveHistoryRecord();
 		}
 	}
 
 	//return
 	public float ReturnHistoryRecord() {
-		return histroyRecord;
+		return historyRecord;
 	}
 
 	public int ReturnRevivalCoins() {

@@ -78,11 +78,11 @@ public class GameOverUIManager : MonoBehaviour
         }
         else
         {
-            StartCoroutine(ShowUnlessTotas());
+            StartCoroutine(ShowUnlessRevivalCoinsToast());
         }
     }
 
-    IEnumerator ShowUnlessTotas()
+    IEnumerator ShowUnlessRevivalCoinsToast()
     {
         UnlessRevivalCoinsToast.SetActive(true);
         yield return new WaitForSeconds(1.0f);

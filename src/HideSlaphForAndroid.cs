@@ -14,8 +14,8 @@ public class HideSlaphForAndroid : MonoBehaviour{
     {
         DontDestroyOnLoad(gameObject);
     }
-    void Start() { StartCoroutine(LoadSence()); }
-    IEnumerator LoadSence()
+    void Start() { StartCoroutine(LoadScene()); }
+    IEnumerator LoadScene()
     {
 
         // A named scene wins; otherwise the next build index loads, and nothing loads if this is
