@@ -27,7 +27,7 @@ public class CarContrller : MonoBehaviour
     }
     private CheckWay checkWay;
 
-    private AIWaypointsContainer checkPointManager;
+    private AIWaypointsContainer aiWayPoints;
     private Rigidbody rigid;
     private Transform car;
 
@@ -64,7 +64,7 @@ public class CarContrller : MonoBehaviour
         rigid = GetComponent<Rigidbody>();
         car = transform.Find("Car");
         isInited = false;
-        checkPointManager = GameObject.FindGameObjectWithTag("CheckPointManager").GetComponent<AIWaypointsContainer>();
+        aiWayPoints = GameObject.FindGameObjectWithTag("CheckPointManager").GetComponent<AIWaypointsContainer>();
         isObstacleFront = false;
         
         // Only AI cars have the Forward/Back/Left/Right probe children, so the player never looks
@@ -133,7 +133,7 @@ public class CarContrller : MonoBehaviour
         arrivedCheckPointIndex = 0;
         GetNextCheckPointIndex();
         //初始玩家位置
-        Vector3 targetPos = checkPointManager.waypoints[arrivedCheckPointIndex].transform.position;
+        Vector3 targetPos = aiWayPoints.waypoints[arrivedCheckPointIndex].transform.position;
         transform.position = targetPos;
         //设置玩家朝向位置
         moveDirection = SetPlayerMoveDirection();
@@ -163,28 +163,28 @@ public class CarContrller : MonoBehaviour
         switch (checkWay)
         {
             case CheckWay.X:
-                if (transform.position.x >= checkPointManager.waypoints[arrivedCheckPointIndex].transform.position.x)
+                if (transform.position.x >= aiWayPoints.waypoints[arrivedCheckPointIndex].transform.position.x)
                 {
                     //如果玩家的朝向坐标值大于检测点的坐标值，则设置玩家朝向
                     moveDirection = SetPlayerMoveDirection();
                 }
                 break;
             case CheckWay.Z:
-                if (transform.position.z >= checkPointManager.waypoints[arrivedCheckPointIndex].transform.position.z)
+                if (transform.position.z >= aiWayPoints.waypoints[arrivedCheckPointIndex].transform.position.z)
                 {
                     //如果玩家的朝向坐标值大于检测点的坐标值则设置玩家朝向
                     moveDirection = SetPlayerMoveDirection();
                 }
                 break;
             case CheckWay.OPPOSITEX:
-                if (transform.position.x <= checkPointManager.waypoints[arrivedCheckPointIndex].transform.position.x)
+                if (transform.position.x <= aiWayPoints.waypoints[arrivedCheckPointIndex].transform.position.x)
                 {
                     //如果玩家的朝向坐标值小于检测点的坐标值则设置玩家朝向
                     moveDirection = SetPlayerMoveDirection();
                 }
                 break;
             case CheckWay.OPPOSITEZ:
-                if (transform.position.z <= checkPointManager.waypoints[arrivedCheckPointIndex].transform.position.z)
+                if (transform.position.z <= aiWayPoints.waypoints[arrivedCheckPointIndex].transform.position.z)
                 {
                     //如果玩家的朝向坐标值小于检测点的坐标值则设置玩家朝向
                     moveDirection = SetPlayerMoveDirection();
@@ -199,10 +199,10 @@ public class CarContrller : MonoBehaviour
     //设置朝向
     private Vector3 SetPlayerMoveDirection()
     {
-        Vector3 returnDirection = checkPointManager.waypoints[targetCheckPointIndex].transform.position - checkPointManager.waypoints[arrivedCheckPointIndex].transform.position;
+        Vector3 returnDirection = aiWayPoints.waypoints[targetCheckPointIndex].transform.position - aiWayPoints.waypoints[arrivedCheckPointIndex].transform.position;
 
         //设置朝向的检测类型
-        switch (checkPointManager.waypoints[targetCheckPointIndex].gameObject.tag)
+        switch (aiWayPoints.waypoints[targetCheckPointIndex].gameObject.tag)
         {
             case ("CheckWayX"):
                 checkWay = CheckWay.X;
@@ -229,7 +229,7 @@ public class CarContrller : MonoBehaviour
     private void GetNextCheckPointIndex()
     {
         // Modulo makes the track loop: with 8 waypoints, the one after 7 is 0.
-        targetCheckPointIndex = (arrivedCheckPointIndex+1) % (checkPointManager.waypoints.Count);
+        targetCheckPointIndex = (arrivedCheckPointIndex+1) % (aiWayPoints.waypoints.Count);
     }
 
     //设置X坐标移动

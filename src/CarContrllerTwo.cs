@@ -22,7 +22,7 @@ public class CarContrllerTwo : MonoBehaviour {
 		OPPOSITEZ
 	}
 	private CheckWay checkWay;
-	private AIWaypointsContainer checkPointManager;
+	private AIWaypointsContainer aiWayPoints;
 	public MeshRenderer CarBody;      //用于显示无敌效果 
 	public Material[] CarBodyMaterialList;
 	public int arrivedCheckPointIndex;
@@ -94,7 +94,7 @@ public class CarContrllerTwo : MonoBehaviour {
 		RightForward = transform.Find("RightForward");
 		RightBack = transform.Find("RightBack");
 
-		checkPointManager = GameObject.FindGameObjectWithTag("CheckPointManager").GetComponent<AIWaypointsContainer>();
+		aiWayPoints = GameObject.FindGameObjectWithTag("CheckPointManager").GetComponent<AIWaypointsContainer>();
 
 		left = transform.Find("Left");
 		right = transform.Find("Right");
@@ -129,11 +129,11 @@ public class CarContrllerTwo : MonoBehaviour {
 			}
 
 			//角度随动 
-			transform.rotation = Quaternion.Lerp(transform.rotation,checkPointManager.waypoints[arrivedCheckPointIndex].transform.rotation,Time.deltaTime * smoothToRotate);
+			transform.rotation = Quaternion.Lerp(transform.rotation,aiWayPoints.waypoints[arrivedCheckPointIndex].transform.rotation,Time.deltaTime * smoothToRotate);
 			// A turn of 30 degrees or more is snapped at once, since easing would let the car run
 			// off the track at a sharp bend.
-			if(Vector3.Angle(transform.forward,checkPointManager.waypoints[arrivedCheckPointIndex].transform.forward) >= 30) {
-				transform.rotation = checkPointManager.waypoints[arrivedCheckPointIndex].transform.rotation;
+			if(Vector3.Angle(transform.forward,aiWayPoints.waypoints[arrivedCheckPointIndex].transform.forward) >= 30) {
+				transform.rotation = aiWayPoints.waypoints[arrivedCheckPointIndex].transform.rotation;
 			}
 
 			Physics.gravity = -transform.up * Physics.gravity.magnitude;//我们要始终让重力方向垂直于地面 硬性干扰 本来应该始终垂直于模型的 但是会出轨道！我们要让轨道很有秩序 
@@ -231,9 +231,9 @@ public class CarContrllerTwo : MonoBehaviour {
 		if(carType == CarType.PLAYER && !isRevival) {//玩家出生在平直上
 			// Skips forward, wrapping round the list, to a waypoint marked canInitPlayer; if none
 			// is marked this loop never ends.
-			while(!checkPointManager.waypoints[initIndex].canInitPlayer) {
+			while(!aiWayPoints.waypoints[initIndex].canInitPlayer) {
 				initIndex++;
-				initIndex %= checkPointManager.waypoints.Count;
+				initIndex %= aiWayPoints.waypoints.Count;
 			}
 		}
 		// The start waypoint's tag sets the axis for the pass test toward the next one.
@@ -241,8 +241,8 @@ public class CarContrllerTwo : MonoBehaviour {
 		SetPlayerMoveDirection();
 
 		// Lifts the car 0.25 units above the waypoint so it does not start inside the surface.
-		transform.position = checkPointManager.waypoints[arrivedCheckPointIndex].transform.position + checkPointManager.waypoints[arrivedCheckPointIndex].transform.up * 0.25f;//保证车子刚开始高度在平面之上 
-		transform.rotation = checkPointManager.waypoints[arrivedCheckPointIndex].transform.rotation;
+		transform.position = aiWayPoints.waypoints[arrivedCheckPointIndex].transform.position + aiWayPoints.waypoints[arrivedCheckPointIndex].transform.up * 0.25f;//保证车子刚开始高度在平面之上 
+		transform.rotation = aiWayPoints.waypoints[arrivedCheckPointIndex].transform.rotation;
 
 
 		if(carType == CarType.PLAYER) {
@@ -263,11 +263,11 @@ public class CarContrllerTwo : MonoBehaviour {
 	}
 
 	private void GetNextCheckPointIndex() {
-		targetCheckPointIndex = (arrivedCheckPointIndex + 1) % checkPointManager.waypoints.Count;
+		targetCheckPointIndex = (arrivedCheckPointIndex + 1) % aiWayPoints.waypoints.Count;
 	}
 
 	private void SetPlayerMoveDirection() {
-		switch(checkPointManager.waypoints[targetCheckPointIndex].gameObject.tag) {
+		switch(aiWayPoints.waypoints[targetCheckPointIndex].gameObject.tag) {
 		case "CheckWayX":
 			checkWay = CheckWay.X;
 			break;
@@ -295,22 +295,22 @@ public class CarContrllerTwo : MonoBehaviour {
 		case CheckWay.X :
 			// Passing is measured on one world axis only, so each waypoint tag must match the real
 			// direction of travel toward the next one.
-			if(transform.position.x >= checkPointManager.waypoints[targetCheckPointIndex].transform.position.x) {
+			if(transform.position.x >= aiWayPoints.waypoints[targetCheckPointIndex].transform.position.x) {
 				SetPlayerMoveDirection();
 			}
 			break;
 		case CheckWay.Z :
-			if(transform.position.z >= checkPointManager.waypoints[targetCheckPointIndex].transform.position.z) {
+			if(transform.position.z >= aiWayPoints.waypoints[targetCheckPointIndex].transform.position.z) {
 				SetPlayerMoveDirection();
 			}
 			break;
 		case CheckWay.OPPOSITEX :
-			if(transform.position.x <= checkPointManager.waypoints[targetCheckPointIndex].transform.position.x) {
+			if(transform.position.x <= aiWayPoints.waypoints[targetCheckPointIndex].transform.position.x) {
 				SetPlayerMoveDirection();
 			}
 			break;
 		case CheckWay.OPPOSITEZ :
-			if(transform.position.z <= checkPointManager.waypoints[targetCheckPointIndex].transform.position.z) {
+			if(transform.position.z <= aiWayPoints.waypoints[targetCheckPointIndex].transform.position.z) {
 				SetPlayerMoveDirection();
 			}
 			break;
@@ -481,7 +481,7 @@ public class CarContrllerTwo : MonoBehaviour {
 	}
 
 	public Vector3 ReturnMoveDirection() {
-		return checkPointManager.waypoints[arrivedCheckPointIndex].transform.forward;
+		return aiWayPoints.waypoints[arrivedCheckPointIndex].transform.forward;
 	}
 
 	private void OnDestroy() {
