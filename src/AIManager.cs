@@ -61,16 +61,16 @@ public class AIManager : MonoBehaviour {
 			// the player.
 			index = transform.GetChild(transform.childCount - 1).GetComponent<CarContrllerTwo>().arrivedCheckPointIndex + 3;
 			index %= checkPointManager.aiWayPoints.waypoints.Count;
-			int val = (player.arrivedCheckPointIndex + 15) % checkPointManager.aiWayPoints.waypoints.Count;
-			if(index > val) {
-				index = val;
+			int maxIndex = (player.arrivedCheckPointIndex + 15) % checkPointManager.aiWayPoints.waypoints.Count;
+			if(index > maxIndex) {
+				index = maxIndex;
 			}
-			int dur = index-(transform.GetChild(transform.childCount - 1).GetComponent<CarContrllerTwo>().arrivedCheckPointIndex);
+			int gap = index-(transform.GetChild(transform.childCount - 1).GetComponent<CarContrllerTwo>().arrivedCheckPointIndex);
 			// A gap of one waypoint from the last car is widened to two.
-			if(dur < 2 && dur > 0) {
+			if(gap < 2 && gap > 0) {
 				index ++;
 			}
-			if(dur < 0 && dur > -2) {
+			if(gap < 0 && gap > -2) {
 				index --;
 				if(index < 0) {
 					index = 0;

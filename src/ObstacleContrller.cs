@@ -31,8 +31,8 @@ public class ObstacleContrller : MonoBehaviour
         if (other.CompareTag("AI"))
         {
             // Range(1,100) yields 1 to 99, so 39 of 99 values remove a traffic car.
-            int num = Random.Range(1, 100);
-            if (num > 60)
+            int roll = Random.Range(1, 100);
+            if (roll > 60)
             {
                 // The flag is set before Destroy so the car's own teardown can tell the cause.
                 other.GetComponent<CarContrllerTwo>().isHitObstacle = true;

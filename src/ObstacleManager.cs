@@ -78,12 +78,12 @@ public class ObstacleManager : MonoBehaviour {
 			// Walks waypoints from the last obstacle until 25 units of path are covered, then uses
 			// the waypoint after that.
 			int oldIndex = transform.GetChild(transform.childCount - 1).GetComponent<ObstacleRootDataContrller>().index;
-			Vector3 vector3 = aiWayPoints.waypoints[oldIndex].transform.position;
+			Vector3 position = aiWayPoints.waypoints[oldIndex].transform.position;
 			while(length < 25) {
 				int newIndex = (oldIndex + val) % aiWayPoints.waypoints.Count;
-				Vector3 newVect3 = aiWayPoints.waypoints[newIndex].transform.position;
-				length += Vector3.Distance(vector3,newVect3);
-				vector3 = newVect3;
+				Vector3 newPosition = aiWayPoints.waypoints[newIndex].transform.position;
+				length += Vector3.Distance(position,newPosition);
+				position = newPosition;
 				val++;
 			}
 			index = (oldIndex + val) % aiWayPoints.waypoints.Count;

@@ -39,23 +39,23 @@ public class UIManager : MonoBehaviour {
 		DisableUI(GameOverUI);
 	}
 	//置入游戏场景 切换material来显示不同的场景 
-	public void SetGameUI(int isRevival = -1) {
+	public void SetGameUI(int revivalBG = -1) {
 		// With no revive given, about 11 in 20 games use background 0 with bright light and the
 		// rest background 1 with dim light; a revive passes the background in use.
 		int val = Random.Range(0,20);
-		int tmp = isRevival;
-		if(val <= 10 && isRevival == -1) {
+		int bg = revivalBG;
+		if(val <= 10 && revivalBG == -1) {
 			light.transform.rotation = new Quaternion(0.4f,-0.2f,0.1f,0.9f);
 			light.intensity = 1.0f;
-			tmp = 0;
+			bg = 0;
 		}
-		if(val > 10 && isRevival == -1) {
+		if(val > 10 && revivalBG == -1) {
 			light.transform.rotation = new Quaternion(0.1f, -0.1f, 0.1f, 1.0f);
 			light.intensity = 0.5f;
-			tmp = 1;
+			bg = 1;
 		}
-		UseBG = tmp;
-		BackGroundImage.mainTexture = BGList[tmp];
+		UseBG = bg;
+		BackGroundImage.mainTexture = BGList[bg];
         GetBGM();
 
         DisableUI(MenuUI);
