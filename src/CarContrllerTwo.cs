@@ -488,7 +488,7 @@ public class CarContrllerTwo : MonoBehaviour {
 		// Only an AI car destroyed during play without isHitObstacle set leaves a hit effect;
 		// clearing at game over sets the state first and so leaves none.
 		if(carType == CarType.AI && !isHitObstacle && GameStatusManager.Instance.gamestate == GameStatusManager.GameState.GAME) {
-			GameObject particle = Instantiate(hitParticle,transform.position,Quaternion.identity);
+			Instantiate(hitParticle,transform.position,Quaternion.identity);
 		}
 	}
 }
